@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class ButtonSound : MonoBehaviour, IPointerClickHandler
+{
+    public SE sort;
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        SoundManager.ins.PlaySoundEffect(sort);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class IOSOnly : MonoBehaviour {
+
+    void Start() {
+        Destroy(gameObject);
+    }
+}
