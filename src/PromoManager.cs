@@ -58,7 +58,7 @@ public class PromoManager : MonoBehaviour {
     void InstantiatePostRows() {
         postAlarmObj.SetActive(false);
 
-        Enumerable.OrderBy(promoContentList, a => a.index);
+        promoContentList = promoContentList.OrderBy(a => a.index).ToList();
 
         for (int a = promoContentList.Count - 1; a >= 0; a --) {
             PostRow tempRow = Instantiate(postRowPrefab, postBoxContentTrans);

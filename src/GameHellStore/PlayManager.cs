@@ -212,10 +212,8 @@ namespace GameHellStore
 
             for (int i = 0; i < numberOfThisProduct; i++)
             {
-                // The index comes from productNumberRates rather than GetChosenProduct, so it
-                // picks from productInfos by that weight table, not from this stage's product
-                // list.
-                ProductInfo chosenProductInfo = productInfos[GetChosenProductNumber()];
+                // Picks at random from this stage's product list.
+                ProductInfo chosenProductInfo = productInfos[GetChosenProduct()];
 
                 moneys[0] += chosenProductInfo.price;
             
@@ -440,8 +438,8 @@ namespace GameHellStore
 
             DataManager.ins.SetGameHellStore(gameData);
 
-            stageClearPanel.GetComponentInChildren<Text>().text = "스테이지 클리어!\n기본급 " + basicReward + "리본 + 성과급 " + (int)(rewardCoeffic * clearCount) + "리본 획득!\n계속 도전할까요?";
             stageClearPanel.SetActive(true);
+            stageClearPanel.GetComponentInChildren<Text>().text = "스테이지 클리어!\n기본급 " + basicReward + "리본 + 성과급 " + (int)(rewardCoeffic * clearCount) + "리본 획득!\n계속 도전할까요?";
             isPaused = true;
 
             //다시 도전할건지 결정
