@@ -36,7 +36,7 @@ public static class Game
         if (run) Engine.RunUntilIdle();
     }
 
-    static int FreePort()
+    public static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();

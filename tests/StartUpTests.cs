@@ -66,6 +66,19 @@ public class StartUpTests
     }
 
     [Fact]
+    public void HeartbeatFailingFiveTimesShowsNetworkPopup()
+    {
+        Game.Boot();
+        System.Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Game.FreePort());
+
+        Game.Do("wait 3");
+        Assert.Empty(Game.Popups());
+        Game.Do("wait 3");
+
+        Assert.Contains(Game.Popups(), p => p.sort == POPUP.Network);
+    }
+
+    [Fact]
     public void RibbonJumpWithinASecondIsTakenBack()
     {
         Game.Boot();
