@@ -156,7 +156,7 @@ public static class Host
         }
         foreach (IPointerClickHandler handler in handlers)
         {
-            Guard(() => handler.OnPointerClick(new PointerEventData(null)));
+            Engine.Guard(() => handler.OnPointerClick(new PointerEventData(null)));
         }
         return true;
     }
@@ -213,7 +213,7 @@ public static class Host
                 continue;
             }
             object result = null;
-            Guard(() => result = method.Invoke(target, values));
+            Engine.Guard(() => result = method.Invoke(target, values));
             if (result is IEnumerator routine)
             {
                 ((MonoBehaviour)target).StartCoroutine(routine);
@@ -245,20 +245,6 @@ public static class Host
             }
         }
         return value != null;
-    }
-
-    // A script's exception is logged as the engine logs those it catches.
-    static void Guard(Action action)
-    {
-        try
-        {
-            action();
-        }
-        catch (Exception e)
-        {
-            while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-            Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
-        }
     }
 
     // The active scene, its active objects as a tree (Text "…", InputField […], Image <sprite> with its tint
