@@ -30,7 +30,6 @@ namespace UnityEngine.Networking
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest { url = uri };
         public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields) => new UnityWebRequest { url = uri, form = formFields };
@@ -60,13 +59,12 @@ namespace UnityEngine.Networking
                     HttpResponseMessage response = form == null
                         ? await client.GetAsync(url)
                         : await client.PostAsync(url, new FormUrlEncodedContent(form));
-                    responseCode = (long)response.StatusCode;
                     downloadHandler.data = await response.Content.ReadAsByteArrayAsync();
                     downloadHandler.text = System.Text.Encoding.UTF8.GetString(downloadHandler.data);
                     if (!response.IsSuccessStatusCode)
                     {
                         isHttpError = true;
-                        error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
+                        error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
                     }
                 }
                 catch (Exception e)

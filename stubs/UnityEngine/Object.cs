@@ -198,7 +198,7 @@ namespace UnityEngine
         public Vector3 localPosition { get => position3; set => position3 = value; }
         public Vector3 localScale { get => scale3; set => scale3 = value; }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get
             {

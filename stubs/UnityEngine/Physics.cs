@@ -22,17 +22,9 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
-        public Vector2 offset;
+        public Vector2 size = new Vector2(1, 1);
 
-        internal Vector2 Center
-        {
-            get
-            {
-                Vector3 p = transform.position, s = transform.lossyScale;
-                return new Vector2(p.x + offset.x * s.x, p.y + offset.y * s.y);
-            }
-        }
+        internal Vector2 Center => transform.position;
 
         internal Vector2 Half
         {

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
-        public static float time => (float)Engine.time;
     }
 
     public static class Debug
@@ -119,7 +118,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
     }
 
@@ -145,7 +143,6 @@ namespace UnityEngine
     public enum TextureFormat
     {
         Alpha8 = 1,
-        RGBA32 = 4,
     }
 
     public class Texture2D : Object

@@ -98,8 +98,6 @@ namespace UnityEngine.Purchasing
     public enum ProductType
     {
         Consumable,
-        NonConsumable,
-        Subscription,
     }
 
     public enum PurchaseProcessingResult
@@ -147,14 +145,12 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class Product
     {
         public ProductDefinition definition { get; internal set; }
         public string transactionID { get; internal set; }
-        public bool availableToPurchase => true;
     }
 
     public class ProductCollection
@@ -181,7 +177,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.list.Add(new Product { definition = new ProductDefinition { id = id, type = type } });
+            products.list.Add(new Product { definition = new ProductDefinition { id = id } });
             return this;
         }
     }
