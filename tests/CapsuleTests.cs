@@ -30,6 +30,7 @@ public class CapsuleTests
         Clothing won = SourceManager.ins.GetClothing(DataManager.ins.GetPossessionClothingIDList().Except(before).First());
         Assert.Contains(won.GetClothingID(), SourceManager.ins.GetGacha(0).gachaClothingList);
         Assert.Equal(SourceManager.ins.GetHairBack(won.GetClothingID()) == null ? 1 : 2, DataManager.ins.GetPossessionClothingIDList().Count - before.Count);
+        Assert.Matches("\"clothingID\": *\"" + won.GetClothingID() + "\"", Game.ServerRecord());
         Assert.False(Game.Find("GachaResultPanel").activeSelf);
 
         Game.Do("wait 2");

@@ -16,6 +16,7 @@ using Xunit;
 public static class Game
 {
     static readonly Dictionary<string, int> servers = new Dictionary<string, int>();
+    static string serverData;
     static readonly string temp = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 
     public static string DataPath { get; private set; }
@@ -49,14 +50,17 @@ public static class Game
     {
         if (!servers.TryGetValue(settings, out int port))
         {
-            port = FreePort();
-            var args = new List<string> { port.ToString(), "--data", Path.Combine(temp, "players-" + servers.Count + ".json") };
-            args.AddRange(settings.Split(' ', StringSplitOptions.RemoveEmptyEntries));
-            StandInServer.Start(args.ToArray());
-            servers[settings] = port;
+            servers[settings] = port = FreePort();
+            StandInServer.Start(new[] { port.ToString(), "--data", Path.Combine(temp, port + ".json") }
+                .Concat(settings.Split(' ', StringSplitOptions.RemoveEmptyEntries)).ToArray());
         }
+        serverData = Path.Combine(temp, port + ".json");
         return port;
     }
+
+    // What the stand-in server keeps of this game's player.
+    public static string ServerRecord() =>
+        System.Text.Json.JsonDocument.Parse(File.ReadAllText(serverData)).RootElement.GetProperty(ServerTool.Service).GetProperty(ServerTool.GetCUID()).GetRawText();
 
     public static string Do(string line) => Host.Execute(line);
 

@@ -95,6 +95,7 @@ public class HomeTests
         Assert.Equal(2400, DataManager.ins.GetCoin());
         Assert.Equal("푸시 선물\n100리본 획득!", LastNotice());
         Assert.Contains("OpenURL: https://example.com/event", Game.Do("push url=https://example.com/event"));
+        Assert.Matches("\"Token\": *\"[0-9a-f]{32}\"", Game.ServerRecord());
         Assert.Empty(Engine.Errors);
     }
 

@@ -48,6 +48,7 @@ public class ServiceTests
         Assert.Equal("보상 80리본이 지급되었습니다.", Notice(POPUP.CommonNotice));
         Assert.DoesNotContain(Game.Popups(), p => p.sort == POPUP.AdWaiting);
         Assert.Equal(2, PartTimeManager.ins.GetCount(PARTTIME.WatchAd));
+        Assert.Contains("setadlog.php", Game.ServerRecord());
     }
 
     [Fact]
