@@ -11,6 +11,8 @@ using HsPlay = GameHellStore.PlayManager;
 
 static partial class Scenes
 {
+    const string NoPlaysText = "오늘의 알바를 모두 마쳤어요.\n내일 다시 와주세요!";
+
     static void MiniTitle(PARTTIME sort)
     {
         Layers();
@@ -18,7 +20,7 @@ static partial class Scenes
         Text(ui, "TitleText", sort == PARTTIME.HellStore ? "편의점 알바" : "햄버거 가게 알바");
         var title = Obj(null, "TitleManager").Add<GameHellStore.TitleManager>();
         title.sort = sort;
-        title.partTimeNoticePopup = Panel(ui, "PartTimeNoticePopup", "오늘의 알바를 모두 마쳤어요.\n내일 다시 와주세요!");
+        title.partTimeNoticePopup = Panel(ui, "PartTimeNoticePopup", NoPlaysText);
     }
 
     static void HellStorePlay()
@@ -67,7 +69,7 @@ static partial class Scenes
         pm.stageFailPanel = Panel(ui, "StageFailPanel");
         pm.pausePanel = Panel(ui, "PausePanel", "일시정지");
         pm.recordPanel = Panel(ui, "RecordPanel");
-        pm.partTimeNoticePanel = Panel(ui, "PartTimeNoticePanel", "오늘의 알바를 모두 마쳤어요.\n내일 다시 와주세요!");
+        pm.partTimeNoticePanel = Panel(ui, "PartTimeNoticePanel", NoPlaysText);
     }
 
     static GameObject EndMessage(string name, string text)
@@ -114,7 +116,7 @@ static partial class Scenes
         pm.targetMoneyText = Text(ui, "TargetMoneyText");
         pm.moneyText = Text(ui, "MoneyText");
         pm.timerBarRect = (RectTransform)Image(ui, "TimerBar").transform;
-        pm.partTimeNoticeObj = Panel(ui, "PartTimeNotice", "오늘의 알바를 모두 마쳤어요.\n내일 다시 와주세요!");
+        pm.partTimeNoticeObj = Panel(ui, "PartTimeNotice", NoPlaysText);
         Obj(pm.partTimeNoticeObj, "HomeButton").Add<LoadHomeSceneButton>();
         pm.audioSource = go.Add<AudioSource>();
         pm.BGMClip = Clips<BGMSORT>("hambargar_bgm_", 120);
