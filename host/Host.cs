@@ -247,8 +247,9 @@ public static class Host
         return value != null;
     }
 
-    // The active scene, its active objects as a tree (Text "…", InputField […], Image <sprite> with its tint
-    // when not white; "off" when the component is disabled), and the open popups and messages.
+    // The active scene, its active objects as a tree (Text "…", InputField […], Image or SpriteRenderer <sprite>
+    // with its tint when not white, a playing AudioSource ♪clip; "off" when the component is disabled), and the
+    // open popups and messages.
     static void Show()
     {
         var sb = new StringBuilder("scene " + SceneManager.GetActiveScene().name + "\n");
@@ -279,7 +280,9 @@ public static class Host
             string off = c is Behaviour b && !b.enabled ? " off" : "";
             if (c is Text t) sb.Append(" \"").Append(Esc(t.text)).Append('"').Append(off);
             else if (c is InputField f) sb.Append(" [").Append(Esc(f.text)).Append(']').Append(off);
-            else if (c is Image i) sb.Append(" <").Append(i.sprite == null ? "none" : i.sprite.name == "" ? "sprite" : i.sprite.name).Append('>').Append(Tint(i.color)).Append(off);
+            else if (c is Image i) sb.Append(Drawn(i.sprite, i.color)).Append(off);
+            else if (c is SpriteRenderer r) sb.Append(Drawn(r.sprite, r.color)).Append(off);
+            else if (c is AudioSource a && a.isPlaying) sb.Append(" ♪").Append(a.clip.name).Append(a.mute ? " mute" : "").Append(off);
         }
         sb.Append('\n');
         for (int i = 0; i < go.transform.childCount; i++)
@@ -287,6 +290,8 @@ public static class Host
             Tree(go.transform.GetChild(i).gameObject, depth + 1, sb);
         }
     }
+
+    static string Drawn(Sprite s, Color c) => " <" + (s == null ? "none" : s.name == "" ? "sprite" : s.name) + ">" + Tint(c);
 
     static string Tint(Color c)
     {

@@ -81,5 +81,9 @@ public class BurgerTests
         Assert.Equal(1576 + 75 + Score / 100 + 1, DataManager.ins.GetCoin());
         Game.Do("wait 1.6");
         Assert.True(Shown("NEXTSTAGEPOPUP"));
+
+        // A stage won early stopped the music; the next one plays it again.
+        Game.Do("click NEXTSTAGEPOPUP/RestartButton");
+        Assert.True(Game.Find("PlayManager").GetComponent<AudioSource>().isPlaying);
     }
 }

@@ -46,6 +46,7 @@ public class ChangeShopTests
         Assert.Null(Game.Find("MissionFailMessage(Clone)"));
         Game.Do("click WON50000");
         Assert.True(Game.Find("MissionFailMessage(Clone)").activeSelf);
+        Assert.Contains(Game.Active<AudioSource>(), a => a.isPlaying && a.clip.name == "hellstore_MISSIONFAIL");
         Assert.Equal("1/3", Text("ClearCountText"));
         Assert.Empty(Engine.Errors);
     }

@@ -95,6 +95,19 @@ public class HomeExtrasTests
         Game.Do("click GoShop");
         Assert.True(bgm.mute);
         Assert.Null(Game.Find("SoundEffect(Clone)"));
+        Game.Do("wait 130");
+        Assert.True(bgm.isPlaying);
+
+        // The burger stacker's music plays from the first stage; a landing piece's effect plays, then goes.
+        Game.Do("call HomeManager HomeManager.LoadTargetScene HamBarGar_Title");
+        Game.Do("call TitleManager GameHellStore.TitleManager.LoadPlayScene");
+        Game.Do("click TUTOTIALMESSAGE/BackButton");
+        Assert.True(Game.Find("PlayManager").GetComponent<AudioSource>().isPlaying);
+        Game.Do("click BUN0");
+        Game.Do("wait 0.3");
+        Assert.Contains(Game.Active<AudioSource>(), a => a.isPlaying && a.clip.name == "hambargar_PUTSOURCE");
+        Game.Do("wait 1");
+        Assert.Null(Game.Find("SoundEffect(Clone)"));
     }
 
     [Fact]

@@ -85,7 +85,9 @@ static partial class Scenes
         GameObject ui = Obj(null, "Canvas");
         GameObject go = Obj(null, "RecycleManager");
         var rm = go.Add<RecycleManager>();
-        go.Add<AudioSource>().clip = Clip("recycle_greeting");
+        var greeting = go.Add<AudioSource>();
+        greeting.clip = Clip("recycle_greeting");
+        greeting.playOnAwake = false; // RecycleManager plays it itself, half a second in
 
         rm.UICommand = Obj(ui, "UICommand");
         rm.touchAreaObj = Obj(ui, "TouchArea");

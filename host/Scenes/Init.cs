@@ -20,12 +20,14 @@ static partial class Scenes
         {
             GameObject go = Prefab(s.ToString());
             Text(go, "Text", "분해 성공!");
+            go.Add<GameHamBarGar.SoonDestroyPopup>().destroyingTime = 1.5f;
             return go;
         }).ToArray();
 
         var sound = m.Add<SoundManager>();
         sound.bgmClips = Clips<BGM>("bgm_", 120);
         sound.bgmAudioSource = Obj(m, "BGM").Add<AudioSource>();
+        sound.bgmAudioSource.loop = true;
         sound.soundEffectClips = Clips<SE>("se_");
         GameObject effect = Prefab("SoundEffect");
         sound.soundEffectAudioSource = effect.Add<AudioSource>();

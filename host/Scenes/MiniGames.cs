@@ -30,7 +30,7 @@ static partial class Scenes
         GameObject go = Obj(null, "PlayManager");
         var pm = go.Add<HsPlay>();
         pm.soundEffectClips = Clips<GameHellStore.SE>("hellstore_");
-        pm.soundEffectAudioSource = Prefab("SoundEffect").Add<AudioSource>();
+        pm.soundEffectAudioSource = Effect(pm.soundEffectClips);
         pm.stageInfos = Enumerable.Range(1, 11).Select(level => new StageInfo
         {
             customerSorts = Enumerable.Range(0, System.Math.Min(9, 2 + level)).Select(i => (CUSTOMERSORT)i).ToArray(),
@@ -70,6 +70,14 @@ static partial class Scenes
         pm.pausePanel = Panel(ui, "PausePanel", "일시정지");
         pm.recordPanel = Panel(ui, "RecordPanel");
         pm.partTimeNoticePanel = Panel(ui, "PartTimeNoticePanel", NoPlaysText);
+    }
+
+    // The effect source both mini-games copy: a copy plays its clip on awake and goes once the longest clip has played.
+    static AudioSource Effect(AudioClip[] clips)
+    {
+        GameObject go = Prefab("SoundEffect");
+        go.Add<SoonDestroyPopup>().destroyingTime = clips.Max(c => c.length);
+        return go.Add<AudioSource>();
     }
 
     static GameObject EndMessage(string name, string text)
@@ -119,10 +127,11 @@ static partial class Scenes
         pm.partTimeNoticeObj = Panel(ui, "PartTimeNotice", NoPlaysText);
         Obj(pm.partTimeNoticeObj, "HomeButton").Add<LoadHomeSceneButton>();
         pm.audioSource = go.Add<AudioSource>();
+        pm.audioSource.loop = true;
         pm.BGMClip = Clips<BGMSORT>("hambargar_bgm_", 120);
         pm.audioSource.clip = pm.BGMClip[0];
         pm.soundEffectClips = Clips<GameHamBarGar.SE>("hambargar_");
-        pm.soundEffectAudioSource = Prefab("SoundEffect").Add<AudioSource>();
+        pm.soundEffectAudioSource = Effect(pm.soundEffectClips);
         pm.stageSourceTextAsset = new TextAsset(Host.Stages);
         foreach (SOURCESORT sort in Values<SOURCESORT>().Where(s => s != SOURCESORT.BUN1))
         {
@@ -166,6 +175,9 @@ static partial class Scenes
             case POPUPSORT.SUCCESSMISSION:
             case POPUPSORT.FAILMISSION:
                 go.Add<SoonDestroyPopup>().destroyingTime = 0.5f;
+                break;
+            case POPUPSORT.RewardNotice:
+                go.Add<SoonDestroyPopup>().destroyingTime = 3f;
                 break;
             case POPUPSORT.WINNEWRECORDPOPUP:
             case POPUPSORT.LOSENEWRECORDPOPUP:

@@ -542,11 +542,11 @@ namespace GameHamBarGar
         }
 
         /// <summary>
-        /// BGMClip is indexed by enum value; the current sort is never restarted.
+        /// BGMClip is indexed by enum value; the current sort is not restarted while it plays.
         /// </summary>
         public void PlayBGM(BGMSORT sort)
         {
-            if (sort != currentBGMSort)
+            if (sort != currentBGMSort || !audioSource.isPlaying)
             {
                 audioSource.clip = BGMClip[(int)sort];
                 currentBGMSort = sort;

@@ -182,14 +182,22 @@ namespace UnityEngine
             new AudioClip { name = name, length = (float)lengthSamples / frequency };
     }
 
-    // Plays nothing; isPlaying holds until the clip's length has passed in game time.
+    // Plays nothing; isPlaying holds until the clip's length has passed in game time, or until Stop when it loops.
+    // A source with a clip starts when its object becomes active, unless playOnAwake is off.
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1;
         public bool mute;
+        public bool playOnAwake = true;
+        public bool loop;
         bool playing;
         double endsAt;
+
+        void OnEnable()
+        {
+            if (playOnAwake && clip != null) Play();
+        }
 
         public void Play() => PlayDelayed(0);
 
@@ -200,7 +208,7 @@ namespace UnityEngine
         }
 
         public void Stop() => playing = false;
-        public bool isPlaying => playing && clip != null && Engine.time < endsAt;
+        public bool isPlaying => playing && clip != null && (loop || Engine.time < endsAt);
     }
 
     // Reads a local file ("file://…") as the old WWW class does.
