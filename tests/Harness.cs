@@ -30,6 +30,7 @@ public static class Game
         DataPath = dataPath ?? Path.Combine(temp, Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("STANDIN_DEVICE_ID", Device);
         Environment.SetEnvironmentVariable("STANDIN_DATA_PATH", DataPath);
+        Environment.SetEnvironmentVariable("STANDIN_AD_RESULT", null);
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + (server ? Server(serverSettings) : FreePort()));
         Engine.Reset();
         Host.RegisterScenes();

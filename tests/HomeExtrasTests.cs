@@ -38,7 +38,7 @@ public class HomeExtrasTests
     {
         BootWithOthers();
         Assert.Equal(new[] { "앞사람", "뒷사람" }, Cards().Take(2).Select(Nick));
-        Assert.All(Cards(), c => Assert.Equal("heart_off", c.heartImage.sprite.name));
+        Assert.All(Cards().Take(2), c => Assert.Equal("heart_off", c.heartImage.sprite.name));
 
         Game.Do("click TimeLine[1]");
 
@@ -62,10 +62,11 @@ public class HomeExtrasTests
         Assert.Equal("heart_off", Cards()[0].heartImage.sprite.name);
         Assert.False(DataManager.ins.GetIsFollowingUser(others[1]));
 
-        // A card showing the player's own data: the heart stays on and follows no one.
-        Cards()[0].SetThisPlayer(DataManager.ins.GetPlayerDataString());
-        Game.Do("call TimeLine[0] TimeLine.ConvertFollowingUser");
-        Assert.Equal("heart_on", Cards()[0].heartImage.sprite.name);
+        // The player's own card: its heart is on and follows no one.
+        int own = Cards().FindIndex(c => Nick(c) == DataManager.ins.GetNickName());
+        Assert.Equal("heart_on", Cards()[own].heartImage.sprite.name);
+        Game.Do("call TimeLine[" + own + "] TimeLine.ConvertFollowingUser");
+        Assert.Equal("heart_on", Cards()[own].heartImage.sprite.name);
         Assert.Empty(DataManager.ins.GetRandomFollowingUserList(10));
     }
 

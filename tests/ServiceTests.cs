@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.Networking;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -55,13 +54,13 @@ public class ServiceTests
     public void SkippedAdUsesAPlayWithoutRibbonsAndFailedAdOnlyNotices()
     {
         Game.Boot();
-        Advertisement.NextResult = ShowResult.Skipped;
+        Environment.SetEnvironmentVariable("STANDIN_AD_RESULT", "Skipped");
         Game.Do("call Managers AdsManager.ShowRewardedAd");
 
         Assert.Equal("광고를 중단하셨습니다.", Notice(POPUP.CommonNotice));
         Assert.Equal(2, PartTimeManager.ins.GetCount(PARTTIME.WatchAd));
 
-        Advertisement.NextResult = ShowResult.Failed;
+        Environment.SetEnvironmentVariable("STANDIN_AD_RESULT", "Failed");
         Game.Do("call Managers AdsManager.ShowRewardedAd");
 
         Assert.Equal("광고 불러오기를 실패하였습니다.\n잠시 후 다시 시도해주세요.", Notice(POPUP.CommonNotice));

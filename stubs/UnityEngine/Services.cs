@@ -1,6 +1,6 @@
-// Plain stand-ins for outside services: Unity Ads (an ad always runs and reports Finished unless a test sets
-// another result), Firebase Cloud Messaging (push), and Unity IAP (the store answers every purchase unpaid;
-// only a test's own call can approve one).
+// Plain stand-ins for outside services: Unity Ads (an ad always runs and reports the result that the setting
+// STANDIN_AD_RESULT names: Finished by default, Skipped or Failed), Firebase Cloud Messaging (push), and Unity
+// IAP (the store answers every purchase unpaid; only a test's own call can approve one).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,25 +24,18 @@ namespace UnityEngine.Advertisements
     {
         static bool initialized;
 
-        // The result the next ads report; for tests.
-        public static ShowResult NextResult { get; set; } = ShowResult.Finished;
-
         public static bool isSupported => true;
         public static void Initialize(string gameId) => initialized = true;
         public static bool IsReady(string placementId) => initialized;
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
-            ShowResult result = NextResult;
+            if (!Enum.TryParse(Environment.GetEnvironmentVariable("STANDIN_AD_RESULT"), out ShowResult result)) result = ShowResult.Finished;
             Console.WriteLine("Advertisement: " + placementId + " -> " + result);
             Engine.Later(() => showOptions.resultCallback?.Invoke(result));
         }
 
-        internal static void Reset()
-        {
-            initialized = false;
-            NextResult = ShowResult.Finished;
-        }
+        internal static void Reset() => initialized = false;
     }
 }
 
