@@ -111,6 +111,7 @@ public class AdsManager : MonoBehaviour
         postData.Add("uid", ServerTool.GetCUID());
         UnityWebRequest www = UnityWebRequest.Post(ServerTool.UniqueDataURL + "setadlog.php", postData);
         yield return www.SendWebRequest();
+        www.Dispose();
     }
     #endregion
 }

@@ -178,7 +178,7 @@ public class DataManager : MonoBehaviour
         {
             PopupManager.ins.ShowPopup(POPUP.Network, true); // 네트워크 실패 팝업
         }
-        else if (string.IsNullOrEmpty(dlt))
+        else
         {
             playerData = new Player();
 
@@ -207,12 +207,15 @@ public class DataManager : MonoBehaviour
                 new Preset { presetName = "빈 프리셋_4" }
             };
 
-            yield return SignUp();
+            if (string.IsNullOrEmpty(dlt))
+            {
+                yield return SignUp();
+            }
+            else // 가입 후 첫 저장 전에 종료된 유저
+            {
+                yield return LoadingUserIndexName();
+            }
             SaveData();
-        }
-        else
-        {
-            PopupManager.ins.ShowPopup(POPUP.Network, true); // 네트워크 실패 팝업
         }
     }
 
@@ -276,9 +279,10 @@ public class DataManager : MonoBehaviour
         UnityWebRequest www = UnityWebRequest.Get(ServerTool.DataURL + "getfreecoin.php?uid=" + ServerTool.GetCUID() + "&service=" + ServerTool.Service);
         yield return www.SendWebRequest();
         string dlt = www.downloadHandler.text.Trim();
-        if (!string.IsNullOrEmpty(dlt))
+        int freeCoin;
+        if (!string.IsNullOrEmpty(dlt) && int.TryParse(dlt, out freeCoin))
         {
-            int.TryParse(dlt, out playerData.coin);
+            playerData.coin = freeCoin;
         }
     }
     // 닉네임 불러오기
@@ -333,7 +337,7 @@ public class DataManager : MonoBehaviour
     // 닉네임이 중복될 경우 다시 닉네임을 설정하게 함
     public IEnumerator CheckNickName(string value)
     {
-        UnityWebRequest www = UnityWebRequest.Get(ServerTool.DataURL + "nicknamecheck.php?service=" + ServerTool.Service + "&nickname=" + value);
+        UnityWebRequest www = UnityWebRequest.Get(ServerTool.DataURL + "nicknamecheck.php?service=" + ServerTool.Service + "&nickname=" + Uri.EscapeDataString(value));
         yield return www.SendWebRequest();
         string dlt = www.downloadHandler.text;
         if (dlt == "same")

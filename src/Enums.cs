@@ -29,14 +29,15 @@ public static class Enums
     static string banWordsPatten = string.Empty;
 
     /// <summary>
-    /// Joins newline-separated words into one regex alternation, e.g. "a\nb" becomes "a|b".
+    /// Joins newline-separated words into one regex alternation, e.g. "a\nb" becomes "a|b"; each
+    /// word is escaped, so it matches only itself.
     /// </summary>
     public static void LoadBanWords(string value)
     {
         string[] temp = value.Split('\n');
         for (int i = 0; i < temp.Length; i++)
         {
-            banWordsPatten += temp[i].Trim() + "|";
+            banWordsPatten += Regex.Escape(temp[i].Trim()) + "|";
         }
 
         // Drops the trailing "|" so the pattern doesn't end in an empty alternative.

@@ -76,13 +76,13 @@ public class Parts : MonoBehaviour
         if (onoff)
         {
             Color temp = spriteRen.color;
-            temp.a = 0;
+            temp.a = 1;
             spriteRen.color = temp;
         }
         else
         {
             Color temp = spriteRen.color;
-            temp.a = 1;
+            temp.a = 0;
             spriteRen.color = temp;
         }
     }

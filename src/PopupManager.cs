@@ -24,6 +24,10 @@ public class PopupManager : MonoBehaviour
     {
         SceneManager.sceneLoaded += OnSceneLoaded;
     }
+    private void OnDisable()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         currentPopups.Clear();

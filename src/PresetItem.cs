@@ -55,6 +55,7 @@ public class PresetItem : MonoBehaviour, IPointerClickHandler
             if(CIMIns != null)
             {
                 Destroy(CIMIns.gameObject);
+                maneImgObj.SetActive(true);
             }
 
             // An empty preset keeps maneImgObj showing and gets no thumbnail.

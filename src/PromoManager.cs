@@ -35,7 +35,8 @@ public class PromoManager : MonoBehaviour {
 
         UnityWebRequest www = UnityWebRequest.Get(ServerTool.UniqueDataURL + "getpromoinfo.php?uid=" + ServerTool.GetCUID() + "&service=" + ServerTool.Service);
         yield return www.SendWebRequest();
-        string promoString = www.downloadHandler.text.Trim();
+        string promoString = (www.isHttpError || www.isNetworkError) ? string.Empty : www.downloadHandler.text.Trim();
+        www.Dispose();
         string[] downLoadStrs = promoString.Split(spliter, StringSplitOptions.RemoveEmptyEntries);
 
         for (int a = 0; a < downLoadStrs.Length; a ++) {
@@ -112,6 +113,7 @@ public class PromoManager : MonoBehaviour {
             value.hasGot = true;
             value.gotDateTime = DateTime.Now;
         }
+        www.Dispose();
     }
 
     void GetTargetPromo(PromoContent value) {

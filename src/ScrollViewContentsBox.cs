@@ -57,8 +57,8 @@ public class ScrollViewContentsBox : MonoBehaviour
 
                 // 필요한 줄 개수를 계산해준다
                 float rowNumber = transform.childCount / cellNumberOnOneLine;
-                // With one cell per line the count is already exact, so no row is added.
-                if (cellNumberOnOneLine != 1)
+                // Only a partly filled last line adds a row; with one cell per line the count is exact.
+                if (transform.childCount % cellNumberOnOneLine != 0)
                 {
                     rowNumber += 1;
                 }
@@ -80,7 +80,7 @@ public class ScrollViewContentsBox : MonoBehaviour
 
                 // 필요한 줄 개수를 계산해준다
                 float rowNumber = transform.childCount / cellNumberOnOneLine;
-                if (cellNumberOnOneLine != 1)
+                if (transform.childCount % cellNumberOnOneLine != 0)
                 {
                     rowNumber += 1;
                 }

@@ -86,6 +86,7 @@ public class SourceManager : MonoBehaviour
             string jsonDataString = www.downloadHandler.text;
             clothingInfoDic = JsonConvert.DeserializeObject<Dictionary<int, Clothing>>(jsonDataString);
         }
+        www.Dispose();
 
         yield return LoadingGachaData();
 
@@ -107,6 +108,7 @@ public class SourceManager : MonoBehaviour
             string jsonDataString = www.downloadHandler.text;
             gachaInfoDic = JsonConvert.DeserializeObject<Dictionary<int, Gacha>>(jsonDataString);
         }
+        www.Dispose();
     }
 
     private bool IsInsideResFolder(string fileName)
@@ -158,6 +160,7 @@ public class SourceManager : MonoBehaviour
 
             Texture2D tex = new Texture2D(4, 4, TextureFormat.Alpha8, false, false);
             www.LoadImageIntoTexture(tex);
+            www.Dispose();
 
             Sprite targetSprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), baseSpritePivot, 100f);
 
@@ -181,6 +184,7 @@ public class SourceManager : MonoBehaviour
 
             for (int i = 0; i < spriteList.Count; i++)
             {
+                Destroy(spriteList[i].texture);
                 Destroy(spriteList[i]);
             }
 

@@ -37,7 +37,8 @@ public class SourceManager_Debug : MonoBehaviour
 
     private void SaveData()
     {
-        string saveClothing = JsonConvert.SerializeObject(clothingInfoDic);
+        // Vector3.normalized refers back to a Vector3, which would stop the save as a loop.
+        string saveClothing = JsonConvert.SerializeObject(clothingInfoDic, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
         File.WriteAllText(path + "iteminfo.json", saveClothing);
     }
 

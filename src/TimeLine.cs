@@ -27,9 +27,9 @@ public class TimeLine : MonoBehaviour, IPointerClickHandler
         }
         catch
         {
-            // Invalid JSON destroys the card, yet execution still continues to the lines below
-            // with the previous player.
+            // Invalid JSON destroys the card, which is then left unfilled.
             TM.DestroyTargetTimeLine(this);
+            return;
         }
         
 

@@ -91,4 +91,20 @@ public class ChangeShopTests
         Assert.Equal(11, DataManager.ins.GetGameHellStore().level);
         Assert.StartsWith("기록 경신!\n현재 기록: 1명", Text("RecordPanel"));
     }
+
+    [Fact]
+    public void AFailInTheStagesLastSecondsBringsNoCustomerAfterTheEnd()
+    {
+        Play(11);
+        for (int i = 0; i < 200 && Text("StageTimerText") != "1초"; i++)
+        {
+            PayChange();
+            Game.Do("wait 0.6");
+        }
+        Game.Do("click WON50000");
+        Game.Do("wait 1");
+
+        Assert.True(Game.Find("RecordPanel").activeSelf);
+        Assert.False(Game.Find("CustomerImage").GetComponent<Image>().enabled);
+    }
 }

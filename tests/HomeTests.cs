@@ -59,6 +59,12 @@ public class HomeTests
         Assert.Equal(new[] { clean, clean, clean, clean }, new[] { DataManager.ins.GetNickName(), DataManager.ins.GetSpeechBox(),
             DataManager.ins.GetIntroduction(), DataManager.ins.GetStateMessage() });
 
+        // A ban word with a dot matches only itself (added on a new line of the loaded list).
+        Enums.LoadBanWords("\n바.보");
+        Game.Do("type SpeechBoxInput 바다보리 바.보");
+        Game.Do("call HomeManager HomeManager.SetSpeechBox");
+        Assert.Equal("바다보리 ", DataManager.ins.GetSpeechBox());
+
         Game.Do("type NickNameInput " + taken);
         Game.Do("call HomeManager HomeManager.SetNickName");
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Networking;
 using Xunit;
 
 public class StartUpTests
@@ -41,6 +42,29 @@ public class StartUpTests
         Assert.Equal(index, DataManager.ins.GetUserIndexID());
         Assert.Equal(1000, DataManager.ins.GetCoin());
         Assert.Equal("돌아온돌", DataManager.ins.GetNickName());
+
+        // A free-coin answer that is no number keeps the saved ribbons.
+        UnityWebRequest.Post(ServerTool.DataURL + "setfreecoin.php", new Dictionary<string, string>
+            { ["uid"] = ServerTool.GetCUID(), ["service"] = ServerTool.Service, ["amount"] = "<html>error</html>" }).SendWebRequest();
+        Engine.Frame();
+        Game.Boot(Game.Device, Game.DataPath);
+        Assert.Equal(1000, DataManager.ins.GetCoin());
+    }
+
+    [Fact]
+    public void APlayerSignedUpWithoutAFirstSaveStartsWithTheNewPlayersData()
+    {
+        Game.Boot();
+        string device = System.Guid.NewGuid().ToString("N");
+        UnityWebRequest.Get(ServerTool.DataURL + "signup.php?uid=" + ServerTool.ConvertUID(device) + "&service=" + ServerTool.Service).SendWebRequest();
+        Engine.Frame();
+
+        Game.Boot(device);
+
+        Assert.Equal(1500, DataManager.ins.GetCoin());
+        Assert.Equal("커뮤돌_" + DataManager.ins.GetUserIndexID(), DataManager.ins.GetNickName());
+        Assert.Equal(11, DataManager.ins.GetCurrentClothingIDList().Count);
+        Assert.Empty(Game.Popups());
     }
 
     [Fact]

@@ -186,7 +186,9 @@ namespace GameHellStore
             // customer appears.
             yield return new WaitForSeconds(0.5f);
 
-            MakeMission();
+            // No new customer once the stage has ended during the gap.
+            if (isPlaying)
+                MakeMission();
         }
 
         private void InitializeMission()    //각 미션의 시작 전: product, customSort 초기화
