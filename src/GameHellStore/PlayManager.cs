@@ -217,14 +217,14 @@ namespace GameHellStore
                 // Picks at random from this stage's product list.
                 ProductInfo chosenProductInfo = productInfos[GetChosenProduct()];
 
-                moneys[0] += chosenProductInfo.price;
+                moneys[(int)MONEYSORT.TOTAL] += chosenProductInfo.price;
             
                 proImages[i].enabled = true;
                 proImages[i].sprite = chosenProductInfo.sprite;
                 proImages[i].SetNativeSize();
             }
 
-            moneyTexts[0].text = totalMoneyStr + moneys[0].ToString("N0") + "원";
+            moneyTexts[(int)MONEYSORT.TOTAL].text = totalMoneyStr + moneys[(int)MONEYSORT.TOTAL].ToString("N0") + wonStr;
 
             CustomerInfo chosenCustomerInfo = customerInfos[GetChosenCustomer()];   //출력할 customer 종류 선택
 
@@ -233,10 +233,10 @@ namespace GameHellStore
             customerImage.enabled = true;
             customerImage.sprite = chosenCustomerInfo.sprite;
             
-            moneys[1] = GetChosenGotMoney(moneys[0]);    //손님이 물건값만큼 낼 것인지, 보다 더 큰 돈을 낼 것인지 선택
+            moneys[(int)MONEYSORT.GOT] = GetChosenGotMoney(moneys[(int)MONEYSORT.TOTAL]);    //손님이 물건값만큼 낼 것인지, 보다 더 큰 돈을 낼 것인지 선택
 
-            moneyTexts[1].text = gotMoneyStr + moneys[1].ToString("N0") + "원";
-            moneys[2] = moneys[1] - moneys[0];
+            moneyTexts[(int)MONEYSORT.GOT].text = gotMoneyStr + moneys[(int)MONEYSORT.GOT].ToString("N0") + wonStr;
+            moneys[(int)MONEYSORT.REST] = moneys[(int)MONEYSORT.GOT] - moneys[(int)MONEYSORT.TOTAL];
 
             isDoingMission = true;
             StartCoroutine(ThisMissionTimer());
@@ -284,14 +284,14 @@ namespace GameHellStore
             {
                 int submitValue = coinInfos[(int)sort].price;
 
-                moneys[3] += submitValue;
+                moneys[(int)MONEYSORT.COUNTING] += submitValue;
                 GainOnBoardCoin(sort);
 
                 // The check fires as soon as the counted money reaches the change, so any
                 // overshoot fails the customer immediately.
-                if (moneys[3] >= moneys[2])
+                if (moneys[(int)MONEYSORT.COUNTING] >= moneys[(int)MONEYSORT.REST])
                 {
-                    if (moneys[3] == moneys[2])
+                    if (moneys[(int)MONEYSORT.COUNTING] == moneys[(int)MONEYSORT.REST])
                         DoMissionClear();
                     else
                         DoMissionFail();
@@ -305,9 +305,9 @@ namespace GameHellStore
             // coin, and anything below is treated as 100.
             if(sort > COINSORT.WON500)  //지폐
             {
-                // The board holds at most highestStageIndex images per kind; extra submissions
+                // The board holds at most 10 images per kind; extra submissions
                 // still count toward the total but are not drawn.
-                if(onBoardPaperCount < highestStageIndex)
+                if(onBoardPaperCount < 10)
                 {
                     onBoardPaperImgs[onBoardPaperCount].sprite = coinInfos[(int)sort].onBoardSpr;
                     onBoardPaperImgs[onBoardPaperCount].color = onBoardBaseColor;
@@ -316,7 +316,7 @@ namespace GameHellStore
             }
             else if (sort == COINSORT.WON500)    //500원
             {
-                if (onBoard500CoinCount < highestStageIndex)
+                if (onBoard500CoinCount < 10)
                 {
                     onBoard500CoinImgs[onBoard500CoinCount].color = onBoardBaseColor;
                     onBoard500CoinCount++;
@@ -324,7 +324,7 @@ namespace GameHellStore
             }
             else    //100원
             {
-                if (onBoard100CoinCount < highestStageIndex)
+                if (onBoard100CoinCount < 10)
                 {
                     onBoard100CoinImgs[onBoard100CoinCount].color = onBoardBaseColor;
                     onBoard100CoinCount++;
@@ -338,8 +338,8 @@ namespace GameHellStore
             onBoard500CoinCount = 0;
             onBoard100CoinCount = 0;
 
-            // Assumes each on-board image array has at least highestStageIndex entries.
-            for (int i = 0; i < highestStageIndex; i++)
+            // Assumes each on-board image array has at least 10 entries.
+            for (int i = 0; i < 10; i++)
             {
                 onBoardPaperImgs[i].color = onBoardInvisibleColor;
                 onBoard500CoinImgs[i].color = onBoardInvisibleColor;
@@ -537,7 +537,7 @@ namespace GameHellStore
                         {
                             // Ten in the second-highest place carries into the top digit; e.g.
                             // 3,700 with top kept at 3 pays 3,000 + 1,000 = 4,000.
-                            numbers[numbers.Count - 2] = highestStageIndex;
+                            numbers[numbers.Count - 2] = 10;
                             numbers[numbers.Count - 1] = temp2[temp2.Count - 1];
                         }
                         else
@@ -560,7 +560,7 @@ namespace GameHellStore
 
                     else
                     {
-                        numbers[numbers.Count - 2] = highestStageIndex;
+                        numbers[numbers.Count - 2] = 10;
                         numbers[numbers.Count - 1] = temp2[temp2.Count - 1];
                     }
                 }
@@ -590,7 +590,7 @@ namespace GameHellStore
 
                         else
                         {
-                            numbers[numbers.Count - 2] = highestStageIndex;
+                            numbers[numbers.Count - 2] = 10;
                             numbers[numbers.Count - 1] = temp2[temp2.Count - 1];
                         }
                     }
@@ -602,7 +602,7 @@ namespace GameHellStore
                         numbers.Add(1);
                     else
                     {
-                        numbers[numbers.Count - 2] = highestStageIndex;
+                        numbers[numbers.Count - 2] = 10;
                         numbers[numbers.Count - 1] = temp2[temp2.Count - 1];
                     }
                 }
