@@ -53,7 +53,7 @@ public class CharacterImageMaker : MonoBehaviour
                 Clothing targetClothing = SourceManager.ins.GetClothing(clothingIDList[i]);
                 // Colour items only record a tint and are processed in the same pass, so their
                 // colour applies to every part regardless of ID order.
-                if ((int)targetClothing.GetSort() < 3)
+                if (targetClothing.GetSort() < CLOTHING.BackgroundEffect)
                 {
                     if (this.colorDic.ContainsKey(targetClothing.GetSort()))
                     {
@@ -85,7 +85,7 @@ public class CharacterImageMaker : MonoBehaviour
 
     private void CreateImage(Clothing value)
     {
-        if ((int)value.GetSort() >= 3)
+        if (value.GetSort() >= CLOTHING.BackgroundEffect)
         {
             Image tempImg = Instantiate(imagePrefab, this.transform);
             tempImg.sprite = SourceManager.ins.GetSourceSprite(value.GetChangePartsList()[0].GetTargetFileName());

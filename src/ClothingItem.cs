@@ -53,9 +53,9 @@ public class ClothingItem : MonoBehaviour, IPointerClickHandler
     public void SetClothingItem()
     {
         SetState();
-        // Sorts below 3 are treated as colour items and get the flat colour layout rather than a
-        // rendered character image.
-        if ((int)thisClothing.GetSort() < 3)
+        // Sorts before BackgroundEffect are treated as colour items and get the flat colour layout
+        // rather than a rendered character image.
+        if (thisClothing.GetSort() < CLOTHING.BackgroundEffect)
         {
             LoadColorItem();
         }
@@ -281,22 +281,22 @@ public class ClothingItem : MonoBehaviour, IPointerClickHandler
 
     private Vector3 GetScaleVector(CLOTHING value)
     {
-        // The ranges are cast enum values. The item scale and offset depend on the CLOTHING
-        // declaration order, so reordering that enum shifts every tile's framing.
-        if ((int)value >= 6 && (int)value <= 10)
-        { //hat
+        // The ranges follow the CLOTHING declaration order, so reordering that enum shifts every
+        // tile's framing.
+        if (value >= CLOTHING.HairBack && value <= CLOTHING.HairSuperFront)
+        {
             return scaleVector * 0.4f;
         }
-        else if ((int)value >= 11 && (int)value <= 17)
-        { //EyaMou
+        else if (value >= CLOTHING.FaceLook && value <= CLOTHING.FaceDeco)
+        {
             return scaleVector * 0.7f;
         }
-        else if ((int)value >= 20 && (int)value <= 23)
-        { //Hair
+        else if (value >= CLOTHING.TopInner && value <= CLOTHING.Outer)
+        {
             return scaleVector * 0.6f;
         }
-        else if ((int)value >= 24 && (int)value <= 29)
-        { //Clothing
+        else if (value >= CLOTHING.Socks && value <= CLOTHING.Skirt)
+        {
             if (value == CLOTHING.PantsTight || value == CLOTHING.PantsWide || value == CLOTHING.Skirt)
             {
                 return scaleVector * 0.6f;
@@ -314,12 +314,12 @@ public class ClothingItem : MonoBehaviour, IPointerClickHandler
 
     private Vector3 GetAnchoredPosition(CLOTHING value)
     {
-        if ((int)value >= 6 && (int)value <= 10)
-        { //hat
+        if (value >= CLOTHING.HairBack && value <= CLOTHING.HairSuperFront)
+        {
             return -70 * Vector2.up;
         }
-        else if ((int)value >= 11 && (int)value <= 17)
-        { //EyaMou
+        else if (value >= CLOTHING.FaceLook && value <= CLOTHING.FaceDeco)
+        {
             if (value == CLOTHING.Mouth)
             {
                 return -100 * Vector2.up;
@@ -329,12 +329,12 @@ public class ClothingItem : MonoBehaviour, IPointerClickHandler
                 return -125 * Vector2.up;
             }
         }
-        else if ((int)value >= 20 && (int)value <= 23)
-        { //Hair
+        else if (value >= CLOTHING.TopInner && value <= CLOTHING.Outer)
+        {
             return 90 * Vector2.up;
         }
-        else if ((int)value >= 24 && (int)value <= 29)
-        { //Clothing
+        else if (value >= CLOTHING.Socks && value <= CLOTHING.Skirt)
+        {
             if (value == CLOTHING.PantsTight || value == CLOTHING.PantsWide || value == CLOTHING.Skirt)
             {
                 return 90 * Vector2.up;

@@ -38,8 +38,8 @@ public class GachaItemBox : MonoBehaviour
         
         CIMins = Instantiate(CIMPrefab, maskTrans);
         CIMins.GetComponent<RectTransform>().anchoredPosition = GetAnchoredPosition(value[0].GetSort());
-        // The final scale is the sort factor times 0.7 times 1.5, e.g. sorts 6 to 10 give 0.4 *
-        // 0.7 * 1.5 = 0.42.
+        // The final scale is the sort factor times 0.7 times 1.5, e.g. HairBack to HairSuperFront
+        // give 0.4 * 0.7 * 1.5 = 0.42.
         CIMins.GetComponent<RectTransform>().localScale = GetScaleVector(value[0].GetSort()) * 1.5f;
 
         CIMins.SetClothingIDList(idListTemp);
@@ -117,24 +117,24 @@ public class GachaItemBox : MonoBehaviour
     }
 
     /// <summary>
-    /// Ranges use the numeric enum values, so reordering CLOTHING changes these sizes. Values 18
-    /// and 19 fall to the default factor of 0.6.
+    /// Ranges follow the CLOTHING declaration order, so reordering it changes these sizes. NeckDeco
+    /// and Scarf fall to the default factor of 0.6.
     /// </summary>
     Vector3 GetScaleVector(CLOTHING value)
     {
-        if((int)value >= 6 && (int)value <= 10)
+        if(value >= CLOTHING.HairBack && value <= CLOTHING.HairSuperFront)
         {
             return scaleVector * 0.4f;
         }
-        else if((int)value >= 11 && (int)value <= 17)
+        else if(value >= CLOTHING.FaceLook && value <= CLOTHING.FaceDeco)
         {
             return scaleVector * 0.7f;
         }
-        else if((int)value >= 20 && (int)value <= 23)
+        else if(value >= CLOTHING.TopInner && value <= CLOTHING.Outer)
         {
             return scaleVector * 0.6f;
         }
-        else if((int)value >= 24 && (int)value <= 29)
+        else if(value >= CLOTHING.Socks && value <= CLOTHING.Skirt)
         {
             if(value == CLOTHING.PantsTight || value == CLOTHING.PantsWide || value == CLOTHING.Skirt)
             {
@@ -152,15 +152,15 @@ public class GachaItemBox : MonoBehaviour
     }
 
     /// <summary>
-    /// Uses the same ranges as GetScaleVector, but here 18 and 19 fall to zero offset.
+    /// Uses the same ranges as GetScaleVector, but here NeckDeco and Scarf fall to zero offset.
     /// </summary>
     Vector3 GetAnchoredPosition(CLOTHING value)
     {
-        if((int)value >= 6 && (int)value <= 10)
+        if(value >= CLOTHING.HairBack && value <= CLOTHING.HairSuperFront)
         {
             return -70 * Vector2.up;
         }
-        else if((int)value >= 11 && (int)value <= 17)
+        else if(value >= CLOTHING.FaceLook && value <= CLOTHING.FaceDeco)
         {
             if(value == CLOTHING.Mouth)
             {
@@ -171,11 +171,11 @@ public class GachaItemBox : MonoBehaviour
                 return -125 * Vector2.up;
             }
         }
-        else if((int)value >= 20 && (int)value <= 23)
+        else if(value >= CLOTHING.TopInner && value <= CLOTHING.Outer)
         {
             return 90 * Vector2.up;
         }
-        else if((int)value >= 24 && (int)value <= 29)
+        else if(value >= CLOTHING.Socks && value <= CLOTHING.Skirt)
         {
             if(value == CLOTHING.PantsTight || value == CLOTHING.PantsWide || value == CLOTHING.Skirt)
             {

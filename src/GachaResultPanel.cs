@@ -94,9 +94,9 @@ public class GachaResultPanel : MonoBehaviour
 
     public void ShowColorItem(Clothing value)
     {
-        // Sorts below 3 are colour items, shown as a colour swatch instead of the character
-        // preview.
-        if ((int)value.GetSort() < 3)
+        // Sorts before BackgroundEffect are colour items, shown as a colour swatch instead of the
+        // character preview.
+        if (value.GetSort() < CLOTHING.BackgroundEffect)
         {
             CIMins.gameObject.SetActive(false);
             CIIMins = Instantiate(CIIMPrefab, maskTrans);
@@ -148,20 +148,20 @@ public class GachaResultPanel : MonoBehaviour
     {
         #region 가챠 뽑기 페이지
         // The ranges here and in GetAnchoredPosition must stay identical so each sort's scale and
-        // offset match; sorts 18 and 19 fall to the last branch.
-        if ((int)value >= 6 && (int)value <= 10)
+        // offset match; NeckDeco and Scarf fall to the last branch.
+        if (value >= CLOTHING.HairBack && value <= CLOTHING.HairSuperFront)
         {
             return scaleVector * 0.4f;
         }
-        else if ((int)value >= 11 && (int)value <= 17)
+        else if (value >= CLOTHING.FaceLook && value <= CLOTHING.FaceDeco)
         {
             return scaleVector * 0.7f;
         }
-        else if ((int)value >= 20 && (int)value <= 23)
+        else if (value >= CLOTHING.TopInner && value <= CLOTHING.Outer)
         {
             return scaleVector * 0.6f;
         }
-        else if ((int)value >= 24 && (int)value <= 29)
+        else if (value >= CLOTHING.Socks && value <= CLOTHING.Skirt)
         {
             if(value == CLOTHING.PantsTight || value == CLOTHING.PantsWide || value == CLOTHING.Skirt)
             {
@@ -179,11 +179,11 @@ public class GachaResultPanel : MonoBehaviour
     private Vector3 GetAnchoredPosition(CLOTHING value)
     {
         #region 가챠 뽑기 페이지
-        if ((int)value >= 6 && (int)value <= 10)
+        if (value >= CLOTHING.HairBack && value <= CLOTHING.HairSuperFront)
         {
             return -70.0f * Vector2.up;
         }
-        else if ((int)value >= 11 && (int)value <= 17)
+        else if (value >= CLOTHING.FaceLook && value <= CLOTHING.FaceDeco)
         {
             if (value == CLOTHING.Mouth)
             {
@@ -194,11 +194,11 @@ public class GachaResultPanel : MonoBehaviour
                 return -125.0f * Vector2.up;
             }
         }
-        else if ((int)value >= 20 && (int)value <= 23)
+        else if (value >= CLOTHING.TopInner && value <= CLOTHING.Outer)
         {
             return 90.0f * Vector2.up;
         }
-        else if ((int)value >= 24 && (int)value <= 29)
+        else if (value >= CLOTHING.Socks && value <= CLOTHING.Skirt)
         {
             if (value == CLOTHING.PantsTight || value == CLOTHING.PantsWide || value == CLOTHING.Skirt)
             {

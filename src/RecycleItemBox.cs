@@ -90,16 +90,16 @@ public class RecycleItemBox : MonoBehaviour {
     }
 
     Vector3 GetScaleVector(CLOTHING value) {
-        if((int)value >= 6 && (int)value <= 10) {              //InnerColor~ArmColor 까지
+        if(value >= CLOTHING.HairBack && value <= CLOTHING.HairSuperFront) {
             return scaleVector * 0.4f;
         }
-        else if((int)value >= 11 && (int)value <= 17) {   // Mouth~BlueBlush까지
+        else if(value >= CLOTHING.FaceLook && value <= CLOTHING.FaceDeco) {
             return scaleVector * 0.7f;
         }
-        else if((int)value >= 20 && (int)value <= 23) { //BraFill~BraCup까지
+        else if(value >= CLOTHING.TopInner && value <= CLOTHING.Outer) {
             return scaleVector * 0.6f;
         }
-        else if((int)value >= 24 && (int)value <= 29) {  //PantsTight~Skirt까지
+        else if(value >= CLOTHING.Socks && value <= CLOTHING.Skirt) {
             if(value == CLOTHING.PantsTight || value == CLOTHING.PantsWide || value == CLOTHING.Skirt) {  //PantsTight, PantsWide, Skirt
                 return scaleVector * 0.6f;
             }
@@ -111,10 +111,10 @@ public class RecycleItemBox : MonoBehaviour {
     }
 
     Vector3 GetAnchoredPosition(CLOTHING value) {
-        if ((int)value >= 6 && (int)value <= 10) {              //InnerColor~ArmColor 까지
+        if (value >= CLOTHING.HairBack && value <= CLOTHING.HairSuperFront) {
             return -70 * Vector2.up;
         }
-        else if ((int)value >= 11 && (int)value <= 17) {   // Mouth~BlueBlush까지
+        else if (value >= CLOTHING.FaceLook && value <= CLOTHING.FaceDeco) {
             if (value == CLOTHING.Mouth) {       //입
                 return -100 * Vector2.up;
             }
@@ -122,10 +122,10 @@ public class RecycleItemBox : MonoBehaviour {
                 return -125 * Vector2.up;
             }
         }
-        else if ((int)value >= 20 && (int)value <= 23) { //BraFill~BraCup까지
+        else if (value >= CLOTHING.TopInner && value <= CLOTHING.Outer) {
             return 90 * Vector2.up;
         }
-        else if ((int)value >= 24 && (int)value <= 29) {  //PantsTight~Skirt까지
+        else if (value >= CLOTHING.Socks && value <= CLOTHING.Skirt) {
             if (value == CLOTHING.PantsTight || value == CLOTHING.PantsWide || value == CLOTHING.Skirt) {    //Pants, Skirt
                 return 170 * Vector2.up;
             }
