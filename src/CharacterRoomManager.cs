@@ -1028,8 +1028,7 @@ public class CharacterRoomManager : MonoBehaviour
 
 	public bool GetIsClothingOnList(int IDValue)
 	{
-		int count = clothingIDList.Count(a => a == IDValue);
-		if (count > 0)
+		if (clothingIDList.Count(a => a == IDValue) > 0)
 		{
 			return true;
 		}

@@ -93,8 +93,7 @@ public class DataManager : MonoBehaviour
         Dictionary<string, string> postData = new Dictionary<string, string>();
         postData.Add("uid", ServerTool.GetCUID());
         postData.Add("service", ServerTool.Service);
-        string ult = JsonConvert.SerializeObject(playerData);
-        postData.Add("target", ult);
+        postData.Add("target", JsonConvert.SerializeObject(playerData));
         UnityWebRequest www = UnityWebRequest.Post(ServerTool.DataURL + "setjsondata.php", postData);
         yield return www.SendWebRequest();
 
@@ -642,8 +641,7 @@ public class DataManager : MonoBehaviour
     // 현재 유저 데이터 확인(테스트용)
     public string GetPlayerDataString()
     {
-        string rutn = JsonConvert.SerializeObject(playerData);
-        return rutn;
+        return JsonConvert.SerializeObject(playerData);
     }
 
 

@@ -46,8 +46,7 @@ public static class Enums
 
     public static string BanText(string value)
     {
-        string filterString = Regex.Replace(value, banWordsPatten, string.Empty);
-        return filterString;
+        return Regex.Replace(value, banWordsPatten, string.Empty);
     }
     #endregion
 }

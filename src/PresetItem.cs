@@ -63,10 +63,9 @@ public class PresetItem : MonoBehaviour, IPointerClickHandler
             {    
                 maneImgObj.SetActive(false);
 
-                CharacterImageMaker CIM_Ins = Instantiate(CIMPrefab, imageMaskTrans);
-                CIM_Ins.SetClothingIDList(thisPreset.clothingIDList);
-                CIM_Ins.ForceLoadingAllSprites();
-                CIMIns = CIM_Ins;
+                CIMIns = Instantiate(CIMPrefab, imageMaskTrans);
+                CIMIns.SetClothingIDList(thisPreset.clothingIDList);
+                CIMIns.ForceLoadingAllSprites();
             }
             hasLoaded = true;
         }

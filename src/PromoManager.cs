@@ -161,7 +161,6 @@ public class PromoManager : MonoBehaviour {
     }
 
     public void GetTargetPromo(string value) {
-        PromoContent tempPromoContent = JsonConvert.DeserializeObject<PromoContent>(value);
-        GetTargetPromo(tempPromoContent);
+        GetTargetPromo(JsonConvert.DeserializeObject<PromoContent>(value));
     }
 }

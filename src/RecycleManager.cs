@@ -80,9 +80,7 @@ public class RecycleManager : MonoBehaviour {
     }
 
     public int GetTargetRecyclingClothingNumber(int value) {  //해당 옷이 몇개 담아진 상태인지
-        int count = recyclingClothingIDList.Count(a => a == value);
-
-        return count;
+        return recyclingClothingIDList.Count(a => a == value);
     }
 
     public void ShowRecyclingItemList() {    //분해할 아이템 리스트 확인하기

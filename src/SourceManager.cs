@@ -219,8 +219,7 @@ public class SourceManager : MonoBehaviour
 
     public List<Clothing> GetTotalClothingList()
     {
-        List<Clothing> totalClothingList = clothingInfoDic.Values.ToList();
-        return totalClothingList;
+        return clothingInfoDic.Values.ToList();
     }
 
     public List<int> GetIsAbleToPurchaseClothingIDList()

@@ -35,8 +35,7 @@ public class TimeLine : MonoBehaviour, IPointerClickHandler
 
         nickNameText.text = thisPlayer.nickName;
         stateMessageText.text = thisPlayer.stateMessage;
-        List<int> tempList = thisPlayer.currentClothingIDList;
-        pictureMaker.SetClothingIDList(tempList);
+        pictureMaker.SetClothingIDList(thisPlayer.currentClothingIDList);
         // Forced because the card may be inactive, where OnEnable loading would not run.
         pictureMaker.ForceLoadingAllSprites();
 

@@ -246,7 +246,7 @@ namespace GameHamBarGar
             {
                 // The first bun press places the bottom bun; every later bun press becomes BUN1,
                 // the top bun.
-                if ((int)sort == (int)SOURCESORT.BUN0) // put bun
+                if (sort == SOURCESORT.BUN0) // put bun
                 {
                     if (bunCount == 0)
                     {

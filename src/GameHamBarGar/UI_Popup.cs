@@ -76,8 +76,7 @@ namespace GameHamBarGar
         public void DestroyLastPopup()
         {
             // Removes the most recent child; with no children GetChild throws.
-            GameObject go = transform.GetChild(transform.childCount - 1).gameObject;
-            Destroy(go);
+            Destroy(transform.GetChild(transform.childCount - 1).gameObject);
         }
     }
 }

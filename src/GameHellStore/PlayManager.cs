@@ -467,9 +467,7 @@ namespace GameHellStore
 
         private int GetChosenProductNumber()
         {
-            int value = Choose(thisStage.productNumberRates);
-
-            return value;
+            return Choose(thisStage.productNumberRates);
         }
         private int GetChosenProduct()
         {
