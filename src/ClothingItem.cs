@@ -263,15 +263,15 @@ public class ClothingItem : MonoBehaviour, IPointerClickHandler
         {
             // The popup receives parallel lists of IDs and quantities. The linked back hair is
             // appended as a second entry with quantity 1.
-            List<int> tempIntList = new List<int>(new int[] { thisClothing.GetClothingID() });
-            List<int> tempIntListInt = new List<int>(new int[] { 1 });
+            List<int> tempIDList = new List<int>(new int[] { thisClothing.GetClothingID() });
+            List<int> tempNumberList = new List<int>(new int[] { 1 });
             if (SourceManager.ins.GetHairBack(thisClothing.GetClothingID()) != null)
             {
-                tempIntList.Add(SourceManager.ins.GetHairBack(thisClothing.GetClothingID()).GetClothingID());
-                tempIntListInt.Add(1);
+                tempIDList.Add(SourceManager.ins.GetHairBack(thisClothing.GetClothingID()).GetClothingID());
+                tempNumberList.Add(1);
             }
 
-            PopupManager.ins.ShowPopup(POPUP.PurchaseQuestion, true, tempIntList, tempIntListInt, this);
+            PopupManager.ins.ShowPopup(POPUP.PurchaseQuestion, true, tempIDList, tempNumberList, this);
         }
         else
         {

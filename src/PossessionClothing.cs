@@ -105,7 +105,7 @@ public class PossessionClothing : MonoBehaviour, IPointerClickHandler
 
     IEnumerator LoadSourceSprite()
     {
-        float YPos = 0;
+        float XPos = 0;
 
         // Waits until the tile is scrolled near view, using the parent's x. Example: the threshold
         // is 500 + index*250, so at x = 0 tiles 0 and 1 load, and tile 4 waits until x < -500.
@@ -113,10 +113,10 @@ public class PossessionClothing : MonoBehaviour, IPointerClickHandler
         {
             yield return null;
 
-            YPos = transform.parent.GetComponent<RectTransform>().anchoredPosition.x;
+            XPos = transform.parent.GetComponent<RectTransform>().anchoredPosition.x;
             int index = transform.GetSiblingIndex();
             
-            if(-YPos + 1000 > 500 + (index * 250))
+            if(-XPos + 1000 > 500 + (index * 250))
             {
                 break;
             }

@@ -40,10 +40,10 @@ public class PresetItem : MonoBehaviour, IPointerClickHandler
         while(true)
         {
             yield return new WaitForFixedUpdate();
-            float YPos = transform.parent.GetComponent<RectTransform>().anchoredPosition.x;
+            float XPos = transform.parent.GetComponent<RectTransform>().anchoredPosition.x;
             int index = transform.GetSiblingIndex();
             
-            if(-YPos + 1000 > 500 + (index * 250))
+            if(-XPos + 1000 > 500 + (index * 250))
             {
                 break;
             }

@@ -130,13 +130,13 @@ public class PurchaseManager : MonoBehaviour
 
     private int Choose(List<float> value)
     {
-        float[] item = new float[value.Count];
-        for (int i = 0; i < item.Length; i++)
+        float[] probs = new float[value.Count];
+        for (int i = 0; i < probs.Length; i++)
         {
-            item[i] = value[i];
+            probs[i] = value[i];
         }
 
-        return Choose(item);
+        return Choose(probs);
     }
 
     private int Choose(float[] probs)

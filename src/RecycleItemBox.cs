@@ -51,10 +51,10 @@ public class RecycleItemBox : MonoBehaviour {
     private IEnumerator LoadItem() {
         while (true) {
             yield return new WaitForFixedUpdate(); 
-            float height = transform.parent.GetComponent<RectTransform>().anchoredPosition.y;
-            int num = transform.GetSiblingIndex() / 3;
+            float YPos = transform.parent.GetComponent<RectTransform>().anchoredPosition.y;
+            int index = transform.GetSiblingIndex() / 3;
 
-            if (height + 1800 > num * 630) {
+            if (YPos + 1800 > index * 630) {
                 break;
             }
         }

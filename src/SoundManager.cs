@@ -72,9 +72,9 @@ public class SoundManager : MonoBehaviour
     {
         if (!isSEMuted)
         {
-            AudioSource SE = Instantiate(soundEffectAudioSource, transform);
-            SE.clip = soundEffectClips[index];
-            SE.GetComponent<SoundEffect>().StartPlay();
+            AudioSource soundEffectSource = Instantiate(soundEffectAudioSource, transform);
+            soundEffectSource.clip = soundEffectClips[index];
+            soundEffectSource.GetComponent<SoundEffect>().StartPlay();
         }
     }
 

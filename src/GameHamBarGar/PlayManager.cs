@@ -211,11 +211,11 @@ namespace GameHamBarGar
                 {
                     remainTime -= Time.deltaTime;
 
-                    Vector2 sizeDeltaBar = timerBarRect.anchoredPosition;
+                    Vector2 anchoredPosi = timerBarRect.anchoredPosition;
                     // The bar slides left with elapsed time: timeLimit 60 with 15 s left gives x =
                     // -1020 * 45 / 60 = -765.
-                    sizeDeltaBar.x = -1020 * (timeLimit - remainTime) / timeLimit;
-                    timerBarRect.anchoredPosition = sizeDeltaBar;
+                    anchoredPosi.x = -1020 * (timeLimit - remainTime) / timeLimit;
+                    timerBarRect.anchoredPosition = anchoredPosi;
 
                     if(remainTime < 10)
                     {

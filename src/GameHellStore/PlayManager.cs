@@ -490,30 +490,30 @@ namespace GameHellStore
         private int GetChosenGotMoney(int value)    //손님이 거슬러 받아야 할 몫만큼의 금액을 내는 확률을 결정, value == 물건 금액.         returns == 손님이 계산대로 낼 금액
         {
             int temp = value;
-            List<int> temp2 = new List<int>();
+            List<int> priceDigits = new List<int>();
 
             // Splits the price into decimal digits, lowest first, so the last entry is the most
             // significant digit; e.g. 3,700 gives [0,0,7,3].
             while (temp != 0)
             {
-                temp2.Add(temp % 10);
+                priceDigits.Add(temp % 10);
                 temp = temp / 10;
             }
 
             // Same length as the digit list but all zeros, so only the top two positions set below
             // contribute to the paid amount.
-            List<int> numbers = new List<int>(temp2);
+            List<int> numbers = new List<int>(priceDigits);
 
             for (int i = 0; i < numbers.Count; i++)
                 numbers[i] = 0;
 
             // Every branch reads the two highest digits, so a price under 10 (or zero, which
             // leaves the list empty) would index out of range.
-            if (temp2[temp2.Count - 1] < 5)
+            if (priceDigits[priceDigits.Count - 1] < 5)
             {
-                if (temp2[temp2.Count - 2] < 5)
+                if (priceDigits[priceDigits.Count - 2] < 5)
                 {
-                    if (temp2[temp2.Count - 2] == 0)
+                    if (priceDigits[priceDigits.Count - 2] == 0)
                     {
                         if (UnityEngine.Random.value < 0.5f)
                             numbers.Add(1);
@@ -536,12 +536,12 @@ namespace GameHellStore
                             // Ten in the second-highest place carries into the top digit; e.g.
                             // 3,700 with top kept at 3 pays 3,000 + 1,000 = 4,000.
                             numbers[numbers.Count - 2] = 10;
-                            numbers[numbers.Count - 1] = temp2[temp2.Count - 1];
+                            numbers[numbers.Count - 1] = priceDigits[priceDigits.Count - 1];
                         }
                         else
                         {
                             numbers[numbers.Count - 2] = 5;
-                            numbers[numbers.Count - 1] = temp2[temp2.Count - 1];
+                            numbers[numbers.Count - 1] = priceDigits[priceDigits.Count - 1];
                         }
                     }
 
@@ -559,7 +559,7 @@ namespace GameHellStore
                     else
                     {
                         numbers[numbers.Count - 2] = 10;
-                        numbers[numbers.Count - 1] = temp2[temp2.Count - 1];
+                        numbers[numbers.Count - 1] = priceDigits[priceDigits.Count - 1];
                     }
                 }
             }
@@ -567,9 +567,9 @@ namespace GameHellStore
             //노말 케이스 4가지 완료
             else
             {
-                if (temp2[temp2.Count - 2] < 5)
+                if (priceDigits[priceDigits.Count - 2] < 5)
                 {
-                    if (temp2[temp2.Count - 2] == 0)
+                    if (priceDigits[priceDigits.Count - 2] == 0)
                     {
                         numbers.Add(1);
                     }
@@ -583,13 +583,13 @@ namespace GameHellStore
                         else if (randomValue < 0.5f)
                         {
                             numbers[numbers.Count - 2] = 5;
-                            numbers[numbers.Count - 1] = temp2[temp2.Count - 1];
+                            numbers[numbers.Count - 1] = priceDigits[priceDigits.Count - 1];
                         }
 
                         else
                         {
                             numbers[numbers.Count - 2] = 10;
-                            numbers[numbers.Count - 1] = temp2[temp2.Count - 1];
+                            numbers[numbers.Count - 1] = priceDigits[priceDigits.Count - 1];
                         }
                     }
 
@@ -601,17 +601,17 @@ namespace GameHellStore
                     else
                     {
                         numbers[numbers.Count - 2] = 10;
-                        numbers[numbers.Count - 1] = temp2[temp2.Count - 1];
+                        numbers[numbers.Count - 1] = priceDigits[priceDigits.Count - 1];
                     }
                 }
             }
             // Only the top two positions are summed, so lower digits of the price are never part
             // of the payment.
-            int value2 = 0;
-            value2 += numbers[numbers.Count - 1] *  (int)Mathf.Pow(10, (numbers.Count - 1));
-            value2 += numbers[numbers.Count - 2] *  (int)Mathf.Pow(10, (numbers.Count - 2));
+            int gotMoney = 0;
+            gotMoney += numbers[numbers.Count - 1] *  (int)Mathf.Pow(10, (numbers.Count - 1));
+            gotMoney += numbers[numbers.Count - 2] *  (int)Mathf.Pow(10, (numbers.Count - 2));
             
-            return value2;
+            return gotMoney;
         }
 
         public void LoadTitleScene()
