@@ -113,24 +113,24 @@ public class CharacterImageMaker : MonoBehaviour
                 }
                 // Sub-parts are created under the first part to inherit its placement, then
                 // reparented to this object so they are sorted alongside it.
-                Image tempImg2 = Instantiate(imagePrefab, tempImg.transform);
-                tempImg2.sprite = SourceManager.ins.GetSourceSprite(value.GetChangePartsList()[i].GetTargetFileName());
-                tempImg2.SetNativeSize();
+                Image subImg = Instantiate(imagePrefab, tempImg.transform);
+                subImg.sprite = SourceManager.ins.GetSourceSprite(value.GetChangePartsList()[i].GetTargetFileName());
+                subImg.SetNativeSize();
                 if (GetColorSort(value.GetChangePartsList()[0].GetTargetParts()) != CLOTHING.Body && value.GetChangePartsList()[i].GetIsAbleColoring())
                 {
-                    tempImg2.color = colorDic[GetColorSort(value.GetChangePartsList()[0].GetTargetParts())];
+                    subImg.color = colorDic[GetColorSort(value.GetChangePartsList()[0].GetTargetParts())];
                 }
-                tempImg2.GetComponent<RectTransform>().anchoredPosition = value.GetChangePartsList()[i].GetRelativePosi() * 100.0f;
+                subImg.GetComponent<RectTransform>().anchoredPosition = value.GetChangePartsList()[i].GetRelativePosi() * 100.0f;
 
                 // Sub-parts add their own compensation to the first part's base and compensation,
                 // so they stay grouped with it.
-                int tempSorting2 =
+                int subSorting =
                     value.GetChangePartsList()[i].GetSortingOrderCompensation()
                     + GetStandardSortingLayer(value.GetChangePartsList()[0].GetTargetParts())
                     + value.GetChangePartsList()[0].GetSortingOrderCompensation();
-                tempImg2.transform.SetParent(transform);
-                partsSortingOrderDic.Add(partsIndex, tempSorting2);
-                partsImageList.Add(tempImg2);
+                subImg.transform.SetParent(transform);
+                partsSortingOrderDic.Add(partsIndex, subSorting);
+                partsImageList.Add(subImg);
                 partsIndex++;
             }
 

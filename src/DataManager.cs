@@ -489,12 +489,12 @@ public class DataManager : MonoBehaviour
     }
     public void SetCurrentClothingIDList(List<int> value)
     {
-        List<int> a = new List<int>();
+        List<int> clothingIDList = new List<int>();
         for(int i=0; i<value.Count; i++)
         {
-            a.Add(value[i]);
+            clothingIDList.Add(value[i]);
         }
-        playerData.currentClothingIDList = a;
+        playerData.currentClothingIDList = clothingIDList;
         SaveData();
     }
     public void SetTargetPreset(int indexValue, Preset value)
@@ -573,12 +573,12 @@ public class DataManager : MonoBehaviour
     // 장착 중인 아이템 가져오기
     public List<int> GetCurrentClothingIDList()
     {
-        List<int> a = new List<int>();
+        List<int> clothingIDList = new List<int>();
         for (int i = 0; i < playerData.currentClothingIDList.Count; i++)
         {
-            a.Add(playerData.currentClothingIDList[i]);
+            clothingIDList.Add(playerData.currentClothingIDList[i]);
         }
-        return a;
+        return clothingIDList;
     }
     // 게임 기록 가져오기
     public HellStore GetGameHellStore()
@@ -623,17 +623,17 @@ public class DataManager : MonoBehaviour
     // n명이 팔로잉하는 리스트 가져옴
     public List<string> GetRandomFollowingUserList(int numberValue)
     {
-        List<string> a = new List<string>();
+        List<string> followingList = new List<string>();
         for(int i=0; i<playerData.followingUser.Count; i++)
         {
-            a.Add(playerData.followingUser[i]);
+            followingList.Add(playerData.followingUser[i]);
         }
-        Enums.Shuffle(a);
+        Enums.Shuffle(followingList);
         List<string> result = new List<string>();
-        int min = Mathf.Min(numberValue, a.Count);
+        int min = Mathf.Min(numberValue, followingList.Count);
         for(int i=0; i< min; i++)
         {
-            result.Add(a[i]);
+            result.Add(followingList[i]);
         }
         return result;
     }

@@ -68,16 +68,16 @@ public class GameController : MonoBehaviour
     {
         if(scene.name=="HamBarGar_Play")
         {
-            Vector2 a = Physics2D.gravity;
+            Vector2 gravity = Physics2D.gravity;
             Transform rootTrans = GameObject.FindGameObjectWithTag("Root").transform;
-            a.y = -24f * rootTrans.localScale.y;
-            Physics2D.gravity = a;
+            gravity.y = -24f * rootTrans.localScale.y;
+            Physics2D.gravity = gravity;
         }
         else if(scene.name=="Gacha")
         {
-            Vector2 a = Physics2D.gravity;
-            a.y = -9.81f;
-            Physics2D.gravity = a;
+            Vector2 gravity = Physics2D.gravity;
+            gravity.y = -9.81f;
+            Physics2D.gravity = gravity;
         }
     }
 }

@@ -159,7 +159,7 @@ public class RecycleManager : MonoBehaviour {
             }
             DataManager.ins.GainGachaCoinPiece(GACHACOINRATING.Bronze, coinNum);
             DataManager.ins.GainClothingItem(target.GetClothingID(), -1);
-            recycleResultList[0] += coinNum;
+            recycleResultList[(int)GACHACOINRATING.Bronze] += coinNum;
         }
         ShowRecycleResult(recycleResultList);
 
