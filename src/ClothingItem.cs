@@ -354,11 +354,11 @@ public class ClothingItem : MonoBehaviour, IPointerClickHandler
     {
         if (value == CLOTHING.Mouth || value == CLOTHING.EyeBrow || value == CLOTHING.FaceEffect)
         {
-            return 150_000;
+            return 150000;
         }
         else
         {
-            return 150_001;
+            return 150001;
         }
     }
 
