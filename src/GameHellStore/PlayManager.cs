@@ -18,7 +18,6 @@ namespace GameHellStore
         public AudioClip[] soundEffectClips;    //0: 미션 클리어, 1: 미션 실패
         public AudioSource soundEffectAudioSource;
 
-        const int highestStageIndex = 10;
         private bool isPlaying;
         public StageInfo[] stageInfos;  //스테이지별 출력할 손님 종류수, 제시간 안에 처리해야 할 손님 수, 플레이할 시간제한
         private int currentStageIndex;
